@@ -1,0 +1,40 @@
+using TelvoRio.Models;
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace TelvoRio.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DetailsPage : ContentPage
+    {
+        /// <summary>
+        /// The same device is handed to both the history and settings pages, so each opens on this
+        /// sensor.
+        /// </summary>
+        BleDevice bleDevice ;
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+        }
+
+        /// <summary>
+        /// Wired from the "Historique" toolbar item's Clicked attribute in the XAML, so renaming
+        /// this method breaks that link.
+        /// </summary>
+        private void GraphesMenuItem_Clicked(object sender, EventArgs e)
+        {
+            Navigation.PushAsync(new datePick(bleDevice));
+        }
+
+        private void SettingsMenuItem_Clicked(object sender, EventArgs e)
+        {
+            Navigation.PushAsync(new Settings(bleDevice));
+        }
+
+        private void MenuItem2_Clicked(object sender, EventArgs e)
+        {
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using Syncfusion.XForms.Buttons;
+using Syncfusion.XForms.ComboBox;
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+using TelvoRio.Models;
+using TelvoRio.ModelViews;
+
+namespace TelvoRio.Views
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class HistoryDevicesPage : ContentPage
+	{
+
+        /// <summary>
+        /// Both fields stay at their defaults until the user picks a value, and the validate step
+        /// passes them on as they are.
+        /// </summary>
+        private DateTime dateSelected;
+        private BleDevice deviceSelected;
+
+        public HistoryDevicesPage()
+		{
+			InitializeComponent ();
+
+            DevicesModalView MODAL_VIEW = new DevicesModalView(App.BleService.BleDevicesList);
+
+            selectedDevice.BindingContext = MODAL_VIEW;
+        }
+
+
+
+        private void comboBoxDevice_SelectionChanged(Object sender, Syncfusion.XForms.ComboBox.SelectionChangedEventArgs e)
+        {
+            deviceSelected = comboBoxDevice.SelectedItem as BleDevice;
+        }
+
+
+        void OnDateSelected(object sender, DateChangedEventArgs args)
+        {
+            dateSelected = dayDatePicker.Date;
+        }
+
+        /// <summary>
+        /// Opens the graph page for whichever sensor and day were chosen last.
+        /// </summary>
+        void OnValidate(object sender, EventArgs e)
+        {
+            Navigation.PushAsync(new GraphesPage(deviceSelected,dateSelected));
+        }
+
+    }
+}
