@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 
 using Plugin.BLE.Abstractions.Contracts;
-using Plugin.BLE.Abstractions.Exceptions;
 
 using SQLite;
 using System.ComponentModel;

@@ -5,37 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace TelvoRio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GraphesPage : ContentPage
     {
-
-        public GraphesPage()
-        {
-            InitializeComponent();
-            // A new view model is created per page instance, so each GraphesPage holds its own
-            // data and commands.
-            BindingContext = new GraphesPageModelView();
-            // Labels sit between ticks, so each category label centers on its own band.
-            ChartArea1.PrimaryAxis.LabelPlacement = LabelPlacement.BetweenTicks;
-            ChartArea1.PrimaryAxis.LabelStyle.Font = Font.OfSize("Helvetica", 8).WithAttributes(FontAttributes.Bold);
-            // Both axes get the same dashed grid, 5 units drawn and 3 skipped, in a very faint
-            // color at alpha 0.075.
-            ChartArea1.PrimaryAxis.MajorGridStyle = new ChartLineStyle()
-            {
-                StrokeDashArray = new double[] { 5, 3 },
-                StrokeColor = new Color(62, 60, 215, 0.075f),
-                StrokeWidth = 2
-            };
-
-            // A separate style object is made rather than sharing the primary axis one, so either
-            // axis can be changed alone.
-            ChartArea1.SecondaryAxis.MajorGridStyle = new ChartLineStyle()
-            {
-                StrokeDashArray = new double[] { 5, 3 },
-                StrokeColor = new Color(62, 60, 215, 0.075f),
-                StrokeWidth = 2
-            };
-        }
 
         /// <summary>
         /// Each call to the template factory builds a fresh panel bound to an item exposing Heure
@@ -116,15 +87,6 @@ namespace TelvoRio.Views
                 container.Children.Add(row);
                 return container;
             });
-        }
-
-        /// <summary>
-        /// Runs the view model's UpdateCommand with a null parameter, so the page must keep a
-        /// GraphesPageModelView as its BindingContext or the cast throws.
-        /// </summary>
-        public void Update()
-        {
-            ((GraphesPageModelView)BindingContext).UpdateCommand.Execute(null);
         }
     }
 

@@ -14,6 +14,13 @@ namespace TelvoRio.Views
         /// </summary>
         BleDevice bleDevice ;
 
+        public DetailsPage(BleDevice device)
+        {
+            InitializeComponent();
+            bleDevice = device;
+            BindingContext = device;
+        }
+
         protected override void OnAppearing()
         {
             base.OnAppearing();

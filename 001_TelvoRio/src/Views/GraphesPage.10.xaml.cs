@@ -4,14 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace TelvoRio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GraphesPage : ContentPage
     {
-        public GraphesPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the view for one list item showing a peak pressure. Bindings resolve against each
         /// item's context, which must expose Heure and MaxPressure; a missing property leaves that

@@ -1,4 +1,3 @@
-using TelvoRio.Common;
 using TelvoRio.Interfaces;
 using TelvoRio.ModelViews;
 using Syncfusion.SfChart.XForms;
@@ -7,9 +6,25 @@ using Xamarin.Forms.Xaml;
 
 namespace TelvoRio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GraphesPage : ContentPage
     {
+        private StackLayout stack;
+        private SfChart LineChartTemperature;
+        private SfChart LineChartHumidity;
+        private SfChart LineChartPressure;
+        private SplineSeries lineSeriesMinTemperature;
+        private SplineSeries lineSeriesAvgTemperature;
+        private SplineSeries lineSeriesMaxTemperature;
+        private SplineSeries lineSeriesMinHumidity;
+        private SplineSeries lineSeriesAvgHumidity;
+        private SplineSeries lineSeriesMaxHumidity;
+        private LineSeries lineSeriesMinPressure;
+        private LineSeries lineSeriesAvgPressure;
+        private SplineSeries lineSeriesMaxPressure;
+        private ChartAxisLabelStyle secondaryAxisLabelStyleTemp;
+        private ChartAxisLabelStyle secondaryAxisLabelStyleHumidity;
+        private ChartAxisLabelStyle secondaryAxisLabelStylePressure;
+
         public GraphesPage()
         {
             InitializeComponent();
@@ -26,49 +41,31 @@ namespace TelvoRio.Views
             var resources = new ResourceDictionary();
             stack.Resources = resources;
 
-            var loader1 = new m { root = this };
-            var toolTipTemplate1 = new DataTemplate(loader1.LoadDataTemplate);
-            loader1.parentValues = new object[] { toolTipTemplate1, resources, stack, scrollView, this };
+            var toolTipTemplate1 = CreateMinTemperatureTemplate();
             resources.Add("toolTipTemplate1", toolTipTemplate1);
 
-            var loader2 = new n { root = this };
-            var toolTipTemplate2 = new DataTemplate(loader2.LoadDataTemplate);
-            loader2.parentValues = new object[] { toolTipTemplate2, resources, stack, scrollView, this };
+            var toolTipTemplate2 = CreateAverageTemperatureTemplate();
             resources.Add("toolTipTemplate2", toolTipTemplate2);
 
-            var loader3 = new o { root = this };
-            var toolTipTemplate3 = new DataTemplate(loader3.LoadDataTemplate);
-            loader3.parentValues = new object[] { toolTipTemplate3, resources, stack, scrollView, this };
+            var toolTipTemplate3 = CreateMaxTempTemplate();
             resources.Add("toolTipTemplate3", toolTipTemplate3);
 
-            var loader4 = new p { root = this };
-            var toolTipTemplate4 = new DataTemplate(loader4.LoadDataTemplate);
-            loader4.parentValues = new object[] { toolTipTemplate4, resources, stack, scrollView, this };
+            var toolTipTemplate4 = MinHumidityTemplate;
             resources.Add("toolTipTemplate4", toolTipTemplate4);
 
-            var loader5 = new q { root = this };
-            var toolTipTemplate5 = new DataTemplate(loader5.LoadDataTemplate);
-            loader5.parentValues = new object[] { toolTipTemplate5, resources, stack, scrollView, this };
+            var toolTipTemplate5 = CreateAverageHumidityTemplate();
             resources.Add("toolTipTemplate5", toolTipTemplate5);
 
-            var loader6 = new r { root = this };
-            var toolTipTemplate6 = new DataTemplate(loader6.LoadDataTemplate);
-            loader6.parentValues = new object[] { toolTipTemplate6, resources, stack, scrollView, this };
+            var toolTipTemplate6 = CreateMaxHumidityTemplate();
             resources.Add("toolTipTemplate6", toolTipTemplate6);
 
-            var loader7 = new t { root = this };
-            var toolTipTemplate7 = new DataTemplate(loader7.LoadDataTemplate);
-            loader7.parentValues = new object[] { toolTipTemplate7, resources, stack, scrollView, this };
+            var toolTipTemplate7 = CreateMinPressureTemplate();
             resources.Add("toolTipTemplate7", toolTipTemplate7);
 
-            var loader8 = new u { root = this };
-            var toolTipTemplate8 = new DataTemplate(loader8.LoadDataTemplate);
-            loader8.parentValues = new object[] { toolTipTemplate8, resources, stack, scrollView, this };
+            var toolTipTemplate8 = new DataTemplate(CreateAveragePressureTemplate);
             resources.Add("toolTipTemplate8", toolTipTemplate8);
 
-            var loader9 = new v { root = this };
-            var toolTipTemplate9 = new DataTemplate(loader9.LoadDataTemplate);
-            loader9.parentValues = new object[] { toolTipTemplate9, resources, stack, scrollView, this };
+            var toolTipTemplate9 = new DataTemplate(LoadMaxPressureTemplate);
             resources.Add("toolTipTemplate9", toolTipTemplate9);
 
             Title = "Historique";

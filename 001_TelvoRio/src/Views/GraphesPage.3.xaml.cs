@@ -2,26 +2,12 @@ using Syncfusion.SfChart.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.Licensing;
-using TelvoRio.Helpers;
 using TelvoRio.ModelViews;
 
 namespace TelvoRio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GraphesPage : ContentPage
     {
-        /**
-         * <summary>
-         *  Constructor.
-         * </summary>
-         */
-        public GraphesPage()
-        {
-            InitializeComponent();
-            string key = KeyProvider.GetKey();
-            SyncfusionLicenseProvider.RegisterLicense(key);
-        }
-
         /**
          * <summary>
          *  Builds the template showing the hour and the minimum temperature of a point.

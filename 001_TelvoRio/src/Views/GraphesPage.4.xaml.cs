@@ -2,17 +2,11 @@ using Xamarin.Forms;
 using Syncfusion.SfChart.XForms;
 using Syncfusion.SfRangeSlider.XForms;
 using TelvoRio.ModelViews;
-using TelvoRio.Measures;
 
 namespace TelvoRio.Views
 {
     public partial class GraphesPage : ContentPage
     {
-        public GraphesPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the per-item view. The binding context of each item must expose Heure and
         /// AvgTemp. A missing property leaves that label blank rather than throwing.

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace TelvoRio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GraphesPage : ContentPage
     {
         private static DataTemplate CreateMaxTempTemplate()

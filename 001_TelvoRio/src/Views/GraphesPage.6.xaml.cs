@@ -1,8 +1,4 @@
-using TelvoRio.Model;
-using TelvoRio.Services.BLEs;
-using TelvoRio.Services.REST;
 using TelvoRio.ModelViews;
-using TelvoRio.Views.PrintModels;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Syncfusion.SfChart.XForms;
@@ -11,32 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace TelvoRio.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GraphesPage : ContentPage
     {
-        public GraphesPage()
-        {
-            // This must run first: CheckHum, CheckTemp and GraphBox are set from the XAML here and
-            // are null before it.
-            InitializeComponent();
-        }
-
-        /// <summary>
-        /// Check box Humidity and Temperature Ambiante.
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        public void OnCheckChanged(object sender, CheckedChangedEventArgs e)
-        {
-            // Either box alone yields the same BOTH view model, and a new one is built on every
-            // toggle. With both boxes unchecked, the null context leaves GraphBox with nothing to
-            // bind.
-            if (CheckHum.IsChecked || CheckTemp.IsChecked)
-                this.GraphBox.BindingContext = new GraphesPageModelView(GraphesPageModelView.OPTION_VIEW.BOTH);
-            else
-                this.GraphBox.BindingContext = null;
-        }
-
         /// <summary>
         /// Template showing the minimum humidity and the hour it was measured.
         /// </summary>

@@ -6,30 +6,21 @@ using Newtonsoft.Json.Linq;
 
 using Plugin.BLE.Abstractions.Contracts;
 using Plugin.BLE.Abstractions.EventArgs;
-using Plugin.BLE.Abstractions.Exceptions;
 using Plugin.BLE.Abstractions;
 using Plugin.BLE ;
 using System.Net.Http;
 using Plugin.Connectivity;
-using TelvoRio.Model;
-using TelvoRio.Extensions;
 using Plugin.LocalNotifications;
-using Plugin.LocalNotifications.Abstractions;
 using Plugin.SimpleAudioPlayer;
 
 
 namespace TelvoRio.Views
 {
-        [XamlCompilation(XamlCompilationOptions.Compile)]
     /// <summary>
     /// Page to show Graphes view.
     /// </summary>
     public partial class GraphesPage : ContentPage
     {
-        public GraphesPage()
-        {
-            InitializeComponent();
-        }
          
 
         #region FIELDS

@@ -1,4 +1,3 @@
-using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.ComboBox;
 using System;
 using Xamarin.Forms;

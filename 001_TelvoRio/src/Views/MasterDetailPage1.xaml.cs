@@ -8,6 +8,16 @@ namespace TelvoRio.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MasterDetailPage1 : MasterDetailPage
     {
+        public MasterDetailPage1()
+        {
+            InitializeComponent();
+            MasterPage.BtnHome.Clicked += btnHome_Clicked;
+            MasterPage.BtnAlert.Clicked += btnAlert_Clicked;
+            MasterPage.BtnHistory.Clicked += btnHistory_Clicked;
+            MasterPage.BtnSettings.Clicked += btnSettings_Clicked;
+            MasterPage.BtnHelp.Clicked += btnHelp_Clicked;
+        }
+
         #region Methodes
         /// <summary>
         /// Each menu handler replaces Detail with a fresh NavigationPage, so the previous screen
