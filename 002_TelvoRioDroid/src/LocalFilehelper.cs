@@ -3,6 +3,9 @@ using System.IO;
 using TelvoRio.Droid;
 using TelvoRio.Interfaces;
 using Environment = System.Environment;
+using Xamarin.Forms;
+
+[assembly: Dependency(typeof(LocalFileHelper))]
 
 namespace TelvoRio.Droid
 {

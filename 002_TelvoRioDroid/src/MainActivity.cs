@@ -1,7 +1,5 @@
 using Android.App;
 using Android.Content.PM;
-using Android.Runtime;
-using Android.Widget;
 using Android.OS;
 using TelvoRio.Interfaces;
 using TelvoRio.Droid;

@@ -2,6 +2,9 @@ using TelvoRio.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Android.Content;
+using TelvoRio.Droid.Models;
+
+[assembly: Dependency(typeof(AndroidDevice))]
 
 namespace TelvoRio.Droid.Models
 {

@@ -1,0 +1,40 @@
+using System;
+using System.IO;
+using TelvoRio.Droid;
+using Xamarin.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TelvoRio.Tests
+{
+    [CollectionDefinition("App")]
+    public class AppCollection : ICollectionFixture<AppFixture>
+    {
+    }
+
+    /// <summary>
+    /// Starts the app once, through MainActivity on a fresh personal folder, as Android does.
+    /// </summary>
+    public class AppFixture
+    {
+        public const string Imei1 = "356938035643809";
+        public const string Imei2 = "356938035643817";
+        public const string SimSerial = "89331503190400000001";
+
+        public AppFixture()
+        {
+            Environment.SetEnvironmentVariable("HOME", Directory.CreateTempSubdirectory("telvorio-").FullName);
+            Environment.SetEnvironmentVariable("PHONE_IMEI1", Imei1);
+            Environment.SetEnvironmentVariable("PHONE_IMEI2", Imei2);
+            Environment.SetEnvironmentVariable("PHONE_SIM_SERIAL", SimSerial);
+            new MainActivity().PerformCreate(null);
+            FirstPage = Application.Current.MainPage;
+        }
+
+        /// <summary>
+        /// The page shown when the app started.
+        /// </summary>
+        public Page FirstPage { get; }
+    }
+}
