@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using ApiBle;
 using TelvoRio.Droid;
 using Xamarin.Forms;
 using Xunit;
@@ -14,7 +17,8 @@ namespace TelvoRio.Tests
     }
 
     /// <summary>
-    /// Starts the app once, through MainActivity on a fresh personal folder, as Android does.
+    /// Starts the app once, through MainActivity on a fresh personal folder, as Android does,
+    /// and points it at the server stand-in through its own "AdresseIp" setting.
     /// </summary>
     public class AppFixture
     {
@@ -30,11 +34,34 @@ namespace TelvoRio.Tests
             Environment.SetEnvironmentVariable("PHONE_SIM_SERIAL", SimSerial);
             new MainActivity().PerformCreate(null);
             FirstPage = Application.Current.MainPage;
+
+            Address = "127.0.0.1:" + FreePort();
+            new ApiBleServer(Address);
+            Application.Current.Properties[App.AddresseIpKey] = Address;
         }
+
+        /// <summary>
+        /// The server stand-in's address.
+        /// </summary>
+        public string Address { get; }
+
+        /// <summary>
+        /// A loopback address where nothing listens.
+        /// </summary>
+        public string DeadAddress { get; } = "127.0.0.1:" + FreePort();
 
         /// <summary>
         /// The page shown when the app started.
         /// </summary>
         public Page FirstPage { get; }
+
+        static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
     }
 }
