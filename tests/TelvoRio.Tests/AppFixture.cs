@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using ApiBle;
 using TelvoRio.Droid;
 using Xamarin.Forms;
@@ -38,6 +39,32 @@ namespace TelvoRio.Tests
             Address = "127.0.0.1:" + FreePort();
             new ApiBleServer(Address);
             Application.Current.Properties[App.AddresseIpKey] = Address;
+            // The app's scan-time setting: one scan cycle of an hour outlasts the test run.
+            Application.Current.Properties["TimeToScan"] = 3600;
+        }
+
+        bool scanning;
+
+        /// <summary>
+        /// Starts the scan once, as CheckUser does for a registered phone.
+        /// </summary>
+        public void StartScan()
+        {
+            if (!scanning)
+                App.BleService.OnScan();
+            scanning = true;
+        }
+
+        /// <summary>
+        /// Waits for what the app does in the background, failing after ten seconds.
+        /// </summary>
+        public static void Until(Func<bool> condition)
+        {
+            for (int i = 0; !condition(); i++)
+            {
+                Assert.True(i < 200, "timed out");
+                Thread.Sleep(50);
+            }
         }
 
         /// <summary>

@@ -347,18 +347,19 @@ namespace TelvoRio.Services
 
         public int GetValueAccelerationXRuuvi(AdvertisementRecord record)
         {
-            // Raw signed 16-bit value in machine byte order, without scaling.
-            return BitConverter.ToInt16(new byte[] { record.Data[8], record.Data[9] }, 0);
+            // Raw signed 16-bit big-endian value (most significant byte first), without scaling:
+            // 0x03,0xE8 -> 1000.
+            return (short)(record.Data[8] << 8 | record.Data[9]);
         }
 
         public int GetValueAccelerationYRuuvi(AdvertisementRecord record)
         {
-            return BitConverter.ToInt16(new byte[] { record.Data[10], record.Data[11] }, 0);
+            return (short)(record.Data[10] << 8 | record.Data[11]);
         }
 
         public int GetValueAccelerationZRuuvi(AdvertisementRecord record)
         {
-            return BitConverter.ToInt16(new byte[] { record.Data[12], record.Data[13] }, 0);
+            return (short)(record.Data[12] << 8 | record.Data[13]);
         }
 
 
