@@ -27,6 +27,8 @@ namespace Xamarin.Forms
         public static void Init(Context activity, Bundle bundle)
         {
             Context = activity;
+            // On the phone the app's personal folder always exists; here it is made if missing.
+            Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create);
             Device.PlatformServices = new PlatformServices();
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
@@ -36,7 +38,7 @@ namespace Xamarin.Forms
                 string text = args.Title + ": " + args.Message;
                 lock (Screen.Alerts)
                     Screen.Alerts.Add(text);
-                Console.WriteLine("[alert] " + text + " [" + args.Accept + "]");
+                Console.WriteLine("[alert] " + text + " [" + (args.Accept ?? args.Cancel) + "]");
                 args.SetResult(true);
             });
         }
