@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
+using System.Threading.Tasks;
 using ApiBle;
 using TelvoRio.Droid;
 using Xamarin.Forms;
@@ -58,12 +58,12 @@ namespace TelvoRio.Tests
         /// <summary>
         /// Waits for what the app does in the background, failing after ten seconds.
         /// </summary>
-        public static void Until(Func<bool> condition)
+        public static async Task Until(Func<bool> condition)
         {
             for (int i = 0; !condition(); i++)
             {
                 Assert.True(i < 200, "timed out");
-                Thread.Sleep(50);
+                await Task.Delay(50);
             }
         }
 

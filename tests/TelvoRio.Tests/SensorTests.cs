@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using Plugin.BLE;
 using Plugin.BLE.Abstractions;
@@ -83,30 +82,30 @@ namespace TelvoRio.Tests
             var second = Advertise(Guid.NewGuid(), null, Elat(4));
 
             Assert.Equal(("Capteur1", "Capteur2"), (first.Name, second.Name));
-            AppFixture.Until(() => Stored(first.GUID).Any(d => d.Saved) && App.Database.getBleDeviceByGuid(first.GUID).Saved);
+            await AppFixture.Until(() => Stored(first.GUID).Any(d => d.Saved) && App.Database.getBleDeviceByGuid(first.GUID).Saved);
             Assert.Equal(21, Stored(first.GUID).Single().Temperature);
             var uploaded = await App.WebService.GetHistoriqueAsync(DateTime.Now, first);
             Assert.Equal(21, Assert.Single(uploaded).MaxTemp);
         }
 
         [Fact]
-        public void KnownSensorIsStoredOnlyOnceItsIntervalHasPassed()
+        public async Task KnownSensorIsStoredOnlyOnceItsIntervalHasPassed()
         {
             var sensor = Advertise(Guid.NewGuid(), "Cave", Ruuvi(12));
-            AppFixture.Until(() => Stored(sensor.GUID).Count == 1);
+            await AppFixture.Until(() => Stored(sensor.GUID).Count == 1);
             sensor.IntervalMinToSaveData = 1 / 60d;
 
             Advertise(sensor.GUID, "Cave", Ruuvi(13));
-            Thread.Sleep(1100);
+            await Task.Delay(1100);
             Assert.Single(Stored(sensor.GUID));
 
             Advertise(sensor.GUID, "Cave", Ruuvi(14));
-            AppFixture.Until(() => Stored(sensor.GUID).Count == 2);
+            await AppFixture.Until(() => Stored(sensor.GUID).Count == 2);
             Assert.Equal(14, Stored(sensor.GUID).Max(d => d.Temperature));
         }
 
         [Fact]
-        public void OutOfRangeReadingRaisesOneAlertPerInterval()
+        public async Task OutOfRangeReadingRaisesOneAlertPerInterval()
         {
             var shown = CrossLocalNotifications.Current.Shown;
             var played = CrossSimpleAudioPlayer.Current.Played;
@@ -118,7 +117,7 @@ namespace TelvoRio.Tests
             Advertise(sensor.GUID, "Serre", Ruuvi(35));
             Assert.Contains("Serre", shown.Last());
             Assert.Equal(playedBefore + App.NotificationsService.AlertRepetition, played.Count);
-            AppFixture.Until(() => Stored(sensor.GUID).Any(d => d.FlagAlert && d.Temperature == 35));
+            await AppFixture.Until(() => Stored(sensor.GUID).Any(d => d.FlagAlert && d.Temperature == 35));
 
             Advertise(sensor.GUID, "Serre", Ruuvi(36));
             Assert.Equal(shownBefore + 1, shown.Count);
@@ -155,7 +154,7 @@ namespace TelvoRio.Tests
         }
 
         [Fact]
-        public void RetentionRemovesOnlyOldUploadedReadings()
+        public async Task RetentionRemovesOnlyOldUploadedReadings()
         {
             var id = Guid.NewGuid();
             var old = DateTime.Now.AddDays(-App.Database.NbDaysToStoreOnLocalDb - 1);
@@ -165,7 +164,7 @@ namespace TelvoRio.Tests
 
             App.Database.DeleteSavedCharacteresticData();
 
-            AppFixture.Until(() => Stored(id).Count == 2);
+            await AppFixture.Until(() => Stored(id).Count == 2);
             Assert.Equal(new[] { 2.0, 3.0 }, Stored(id).Select(d => d.Temperature).OrderBy(t => t));
         }
     }

@@ -1,5 +1,6 @@
 using TelvoRio.Models;
 using System;
+using System.Collections.ObjectModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -40,8 +41,10 @@ namespace TelvoRio.Views
             Navigation.PushAsync(new Settings(bleDevice));
         }
 
-        private void MenuItem2_Clicked(object sender, EventArgs e)
+        private async void MenuItem2_Clicked(object sender, EventArgs e)
         {
+            bleDevice.DataList = new ObservableCollection<CharacteresticData>(await App.Database.getCharacteresticDataByGuidAsync(bleDevice.GUID));
+            await Navigation.PushAsync(new HistoriquePage(bleDevice));
         }
     }
 }

@@ -13,8 +13,8 @@ namespace TelvoRio.Views
 	{
 
         /// <summary>
-        /// Both fields stay at their defaults until the user picks a value, and the validate step
-        /// passes them on as they are.
+        /// The date starts as the day the picker shows when the page opens and the sensor stays null
+        /// until the user picks one; the validate step passes them on as they are.
         /// </summary>
         private DateTime dateSelected;
         private BleDevice deviceSelected;
@@ -26,6 +26,7 @@ namespace TelvoRio.Views
             DevicesModalView MODAL_VIEW = new DevicesModalView(App.BleService.BleDevicesList);
 
             selectedDevice.BindingContext = MODAL_VIEW;
+            dateSelected = dayDatePicker.Date;
         }
 
 

@@ -14,10 +14,12 @@ namespace TelvoRio.Views
         {
             InitializeComponent();
             this.device = device;
+            date = dayDatePicker.Date;
         }
 
         /// <summary>
-        /// Only fires when the picked day changes. Until then, date keeps its default value.
+        /// Only fires when the picked day changes. Until then, date keeps the day the picker showed
+        /// when the page opened.
         /// </summary>
         void OnDateSelected(object sender, DateChangedEventArgs args)
         {
