@@ -54,16 +54,7 @@ namespace Xamarin.Forms.Platform.Android
 
         protected void LoadApplication(Application application)
         {
-            application.PropertyChanging += (s, e) =>
-            {
-                if (e.PropertyName == nameof(Application.MainPage) && application.MainPage != null)
-                    ((IPageController)application.MainPage).SendDisappearing();
-            };
-            application.PropertyChanged += (s, e) =>
-            {
-                if (e.PropertyName == nameof(Application.MainPage))
-                    Screen.Show(application.MainPage);
-            };
+            Screen.Follow(application, nameof(Application.MainPage), () => application.MainPage);
             Screen.Show(application.MainPage);
         }
     }
@@ -95,33 +86,39 @@ namespace Xamarin.Forms.Platform.Android
             if (page is NavigationPage navigation)
             {
                 Enable(navigation.CurrentPage);
-                navigation.Pushed += (s, e) => Swap(navigation.Navigation.NavigationStack, e.Page);
-                navigation.Popped += (s, e) => Swap(new[] { e.Page }, navigation.CurrentPage);
+                Page current = navigation.CurrentPage;
+                EventHandler<NavigationEventArgs> swap = (s, e) =>
+                {
+                    ((IPageController)current).SendDisappearing();
+                    current = navigation.CurrentPage;
+                    Show(current);
+                };
+                navigation.Pushed += swap;
+                navigation.Popped += swap;
             }
             else if (page is MasterDetailPage masterDetail)
             {
                 Enable(masterDetail.Master);
                 Enable(masterDetail.Detail);
-                masterDetail.PropertyChanging += (s, e) =>
-                {
-                    if (e.PropertyName == nameof(MasterDetailPage.Detail))
-                        ((IPageController)masterDetail.Detail).SendDisappearing();
-                };
-                masterDetail.PropertyChanged += (s, e) =>
-                {
-                    if (e.PropertyName == nameof(MasterDetailPage.Detail))
-                        Show(masterDetail.Detail);
-                };
+                Follow(masterDetail, nameof(MasterDetailPage.Detail), () => masterDetail.Detail);
             }
         }
 
-        static void Swap(IReadOnlyList<Page> stack, Page shown)
+        /// <summary>
+        /// When the owner's page property changes, the old page disappears and the new one is shown.
+        /// </summary>
+        internal static void Follow(BindableObject owner, string property, Func<Page> page)
         {
-            if (stack.Count > 1 && stack[stack.Count - 1] == shown)
-                ((IPageController)stack[stack.Count - 2]).SendDisappearing();
-            else if (stack.Count == 1)
-                ((IPageController)stack[0]).SendDisappearing();
-            Show(shown);
+            owner.PropertyChanging += (s, e) =>
+            {
+                if (e.PropertyName == property && page() != null)
+                    ((IPageController)page()).SendDisappearing();
+            };
+            owner.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == property)
+                    Show(page());
+            };
         }
     }
 
