@@ -73,6 +73,7 @@ namespace TelvoRio.Tests
             }, ruuvi);
             Assert.Equal((-1.50, 50.0, 1000.00), (ruuvi.Temperature, ruuvi.Humidity, ruuvi.Pressure));
             Assert.Equal((1000, -1000, 0), (ruuvi.AccelerationX, ruuvi.AccelerationY, ruuvi.AccelerationZ));
+            Assert.Equal(-0.50, service.GetValueTemperatureRuuvi(new AdvertisementRecord(new byte[] { 0x99, 0x04, 0x03, 0x64, 0x80, 0x32 })));
         }
 
         [Fact]

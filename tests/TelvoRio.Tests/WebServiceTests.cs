@@ -76,6 +76,10 @@ namespace TelvoRio.Tests
         {
             Assert.Equal("", await App.WebService.AddBleDeviceAsync(new BleDevice { GUID = Guid.NewGuid(), Name = "Capteur" }));
             Assert.Equal("-1", await App.WebService.CheckUserDeviceAsync());
+            // A server answering an error status with an empty body has not stored the sensor.
+            var gone = new WebService(app.Address + "/api_ble/gone");
+            Assert.NotEqual("", await gone.AddBleDeviceAsync(new BleDevice { GUID = Guid.NewGuid() }));
+            Assert.NotEqual("", await gone.AddCharacteresticDataAsync(new CharacteresticData { BleDeviceId = Guid.NewGuid() }));
         }
     }
 }

@@ -325,9 +325,9 @@ namespace TelvoRio.Services
                 temp *= -1;
             }
             int temp2 = (int)arrayData[1];
-            // The second byte is hundredths added away from zero, e.g. 0x81,0x32 -> -1.50 and
-            // 0x01,0x32 -> 1.50.
-            return temp < 0 ? temp - temp2 / 100d : temp + temp2 / 100d;
+            // The second byte is hundredths added away from zero, e.g. 0x81,0x32 -> -1.50,
+            // 0x80,0x32 -> -0.50 and 0x01,0x32 -> 1.50.
+            return arrayData[0] >= 128 ? temp - temp2 / 100d : temp + temp2 / 100d;
         }
 
         public double GetValueHumidityRuuvi(AdvertisementRecord record)

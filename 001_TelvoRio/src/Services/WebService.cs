@@ -108,8 +108,10 @@ namespace TelvoRio.Services
                 response = await client.PostAsync(urlCreateBleDevice, content);
 
                 // The caller treats an empty body as success, so the server must answer nothing on
-                // a successful create.
+                // a successful create; an empty body with an error status is a failure.
                 responseMessage = await response.Content.ReadAsStringAsync();
+                if (responseMessage == "" && !response.IsSuccessStatusCode)
+                    responseMessage = " Erreur du serveur : status code = " + response.StatusCode.ToString();
 
                
             }
@@ -136,6 +138,8 @@ namespace TelvoRio.Services
                 response = await client.PostAsync(urlCreateCharacteresticData, content);
 
                 responseMessage = await response.Content.ReadAsStringAsync();
+                if (responseMessage == "" && !response.IsSuccessStatusCode)
+                    responseMessage = " Erreur du serveur : status code = " + response.StatusCode.ToString();
 
             }
             catch (Exception aex)
