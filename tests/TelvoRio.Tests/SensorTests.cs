@@ -163,7 +163,7 @@ namespace TelvoRio.Tests
             App.Database.SaveCharacteresticData(new CharacteresticData { BleDeviceId = id, DateEnrg = old, Temperature = 2 });
             App.Database.SaveCharacteresticData(new CharacteresticData { BleDeviceId = id, DateEnrg = DateTime.Now.AddHours(-1), Saved = true, Temperature = 3 });
 
-            App.Database.DeleteSavedCharacteresticData();
+            await App.Database.DeleteSavedCharacteresticData();
 
             await AppFixture.Until(() => Stored(id).Count == 2);
             Assert.Equal(new[] { 2.0, 3.0 }, Stored(id).Select(d => d.Temperature).OrderBy(t => t));

@@ -24,9 +24,10 @@ namespace TelvoRio.Services
         public StoreSqLiteService(string dbPath)
         {
             database = new SQLiteAsyncConnection(dbPath);
-            // Creates each table only if it is absent, so existing sensors and readings are kept.
-            database.CreateTableAsync<BleDevice>();
-            database.CreateTableAsync<CharacteresticData>();
+            // Creates each table only if it is absent, so existing sensors and readings are kept;
+            // both exist before the first query.
+            database.CreateTableAsync<BleDevice>().Wait();
+            database.CreateTableAsync<CharacteresticData>().Wait();
         }   
 
         #region ble device table saving
@@ -177,21 +178,21 @@ namespace TelvoRio.Services
         /// delete CharacteresticData object;
         /// </summary>
         /// <param name="characteresticData">CharacteresticData object</param>
-        public String DeleteCharacteresticDataAsync(CharacteresticData characteresticData)
+        public async Task<String> DeleteCharacteresticDataAsync(CharacteresticData characteresticData)
         {
-            var result = database.DeleteAsync(characteresticData).ToString();
+            var result = (await database.DeleteAsync(characteresticData)).ToString();
             return result;
         }
 
-        public async void DeleteAllCharacteresticDataAsync()
+        public async Task DeleteAllCharacteresticDataAsync()
         {
             List<CharacteresticData> list = await getCharacteresticDataAsync();
             for (int i = 0; i < list.Count; i++)
             {
-                DeleteCharacteresticDataAsync(list[i]);
+                await DeleteCharacteresticDataAsync(list[i]);
             }
         }
-        public async void DeleteSavedCharacteresticData()
+        public async Task DeleteSavedCharacteresticData()
         {
             // Cutoff is now minus the retention days. With 7 days at 14:00 on the 10th, uploaded
             // readings stamped before 14:00 on the 3rd are removed. With 0 days, every uploaded
@@ -202,7 +203,7 @@ namespace TelvoRio.Services
             var result = await database.Table<CharacteresticData>().Where(i => (i.DateEnrg < date & i.Saved == true)).ToListAsync();
             for (int i = 0; i < result.Count; i++)
             {
-                DeleteCharacteresticDataAsync(result[i]);
+                await DeleteCharacteresticDataAsync(result[i]);
             }
         }
 

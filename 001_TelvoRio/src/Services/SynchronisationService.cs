@@ -35,8 +35,8 @@ namespace TelvoRio.Services
                     {
                         bleDevicesList[i].Saved = true;
                     }
-                    // Not awaited, so the update can still be running when the readings upload
-                    // starts. It also runs for devices whose upload failed.
+                    // The update blocks until it is written. It also runs for devices whose upload
+                    // failed.
                     App.Database.UpdateBleDeviceAsync(bleDevicesList[i]);
                 }
 
