@@ -165,7 +165,6 @@ namespace TelvoRio.Tests
 
             await App.Database.DeleteSavedCharacteresticData();
 
-            await AppFixture.Until(() => Stored(id).Count == 2);
             Assert.Equal(new[] { 2.0, 3.0 }, Stored(id).Select(d => d.Temperature).OrderBy(t => t));
         }
     }
