@@ -81,7 +81,7 @@ namespace TelvoRio
               }
 
             comboBoxIntervalUnit.SelectedValue = unit;
-            comboBoxIntervalValue.SelectedValue = temporarytime;
+            comboBoxIntervalValue.SelectedValue = temporarytime.ToString();
 
 
           }

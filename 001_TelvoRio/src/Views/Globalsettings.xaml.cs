@@ -99,7 +99,7 @@ namespace TelvoRio.Views
                 }
 
                 comboBoxIntervalUnit.SelectedValue = timeUnit;
-                comboBoxIntervalValue.SelectedValue = value;
+                comboBoxIntervalValue.SelectedValue = value.ToString();
             }
             else
             {
