@@ -21,19 +21,6 @@ namespace TelvoRio.Views
     /// </summary>
     public partial class GraphesPage : ContentPage
     {
-         
-
-        #region FIELDS
-        #endregion
-
-        #region PROPERTIES
-        #endregion
-
-        #region CONSTRUCTORS
-        #endregion
-
-        #region METHODS
-
         /// <summary>
         /// Builds the item template showing the minimum pressure and its time.
         /// </summary>
@@ -122,20 +109,5 @@ namespace TelvoRio.Views
                 return root;
             });
         }
-
-        #endregion
-
-        #region COMMAND IMPLEMENTATON
-
-        #endregion
-
-         
-   
-    
-    
-     
     }
 }
-
-#pragma warning restore 0414
-#pragma warning restore 0219
