@@ -104,7 +104,7 @@ namespace TelvoRio
                 switchPressure = false;
               }
             device.NotifyPressure = switchPressure;
-            App.Database.UpdateBleDeviceAsync(device);
+            App.Database.UpdateBleDevice(device);
           }
 
         void humy_switch_Toggled(object sender, ToggledEventArgs e)
@@ -121,7 +121,7 @@ namespace TelvoRio
                 switchHumy = false;
               }
             device.NotifHumidity = switchHumy;
-            App.Database.UpdateBleDeviceAsync(device);
+            App.Database.UpdateBleDevice(device);
           }
 
         void tempy_switch_Toggled(object sender, ToggledEventArgs e)
@@ -138,7 +138,7 @@ namespace TelvoRio
                 switchTemp = false;
               }
             device.NotifTemperature = switchTemp;
-            App.Database.UpdateBleDeviceAsync(device);
+            App.Database.UpdateBleDevice(device);
           }
 
 
@@ -154,7 +154,7 @@ namespace TelvoRio
           {
             String DeviceName = NameEntry.Text;
             device.Name = DeviceName;
-            App.Database.UpdateBleDeviceAsync(device);
+            App.Database.UpdateBleDevice(device);
           }
 
         /// <summary>
@@ -171,7 +171,7 @@ namespace TelvoRio
               Double maxTemp = e.End;
               maximT.Text = ((int)maxTemp).ToString();
               device.MaxTemp = maxTemp;
-              App.Database.UpdateBleDeviceAsync(device);
+              App.Database.UpdateBleDevice(device);
             }
           }
 
@@ -185,7 +185,7 @@ namespace TelvoRio
               maximH.Text = ((int)maxHum).ToString();
               device.MinHumidity = minHum;
               device.MaxHumidity = maxHum;
-              App.Database.UpdateBleDeviceAsync(device);
+              App.Database.UpdateBleDevice(device);
             }
           }
 
@@ -199,7 +199,7 @@ namespace TelvoRio
               maximA.Text = ((int)maxPress).ToString();
               device.MinPressure = minPress;
               device.MaxPressure = maxPress;
-              App.Database.UpdateBleDeviceAsync(device);
+              App.Database.UpdateBleDevice(device);
             }
           }
 
@@ -230,7 +230,7 @@ namespace TelvoRio
             else if (val == TimeUnitEnum.Heure) temporarytime *= 60;
 
             device.IntervalMinToSaveData = temporarytime;
-            App.Database.UpdateBleDeviceAsync(device);
+            App.Database.UpdateBleDevice(device);
           }
 
       }

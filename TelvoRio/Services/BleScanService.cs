@@ -106,7 +106,7 @@ namespace TelvoRio.Services
                                 newBleDevice.Name = NameBleDevice();
                             }
                             /* ENREGISTRE BDD LOCALE*/
-                            App.Database.SaveBleDeviceAsync(newBleDevice);
+                            App.Database.SaveBleDevice(newBleDevice);
                         }
                         else
                         {
@@ -135,7 +135,7 @@ namespace TelvoRio.Services
                         {
                             /* MAJ BDD locale*/
                             newBleDevice.Saved = true;
-                            App.Database.UpdateBleDeviceAsync(newBleDevice);
+                            App.Database.UpdateBleDevice(newBleDevice);
 
                         }
                         /*AJOUT CHA*/

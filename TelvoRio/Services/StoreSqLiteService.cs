@@ -46,8 +46,7 @@ namespace TelvoRio.Services
             {
                 // FirstAsync throws when no row matches, and the catch turns that into a null
                 // result. The call blocks the caller until the query finishes.
-                var result = database.Table<BleDevice>().Where(i => i.GUID == guid).FirstAsync().Result;
-                return result;
+                return database.Table<BleDevice>().Where(i => i.GUID == guid).FirstAsync().Result;
             }
             catch (Exception)
             {
@@ -60,18 +59,16 @@ namespace TelvoRio.Services
             try
             {
                 // If several sensors share a name, only the first match is returned.
-                var result = database.Table<BleDevice>().Where(i => i.Name == name).FirstAsync().Result;
-                return result;
+                return database.Table<BleDevice>().Where(i => i.Name == name).FirstAsync().Result;
             }
             catch (Exception)
             {
                 return null;
             }
         }
-        public  int SaveBleDeviceAsync(BleDevice bleDevice)
+        public int SaveBleDevice(BleDevice bleDevice)
         {
-            int result =  database.InsertAsync(bleDevice).Result;
-            return result;
+            return database.InsertAsync(bleDevice).Result;
         }
         public async Task<int> UpdateBleDevicesAsync(List<BleDevice> bleDevicesList)
         {
@@ -81,20 +78,18 @@ namespace TelvoRio.Services
         /// update BleDevice object;
         /// </summary>
         /// <param name="bleDevice">BleDevice object</param>
-        public int UpdateBleDeviceAsync(BleDevice bleDevice)
+        public int UpdateBleDevice(BleDevice bleDevice)
         {
-            int result = database.UpdateAsync(bleDevice).Result;
-            return result;
+            return database.UpdateAsync(bleDevice).Result;
         }
 
         /// <summary>
         /// delete BleDevice object;
         /// </summary>
         /// <param name="bleDevice">BleDevice object</param>
-        public int deleteBleDeviceAsync( BleDevice bleDevice)
+        public int deleteBleDevice(BleDevice bleDevice)
         {
-            int result =  database.DeleteAsync(bleDevice).Result ;
-            return result;
+            return database.DeleteAsync(bleDevice).Result;
         }
 
         /// <summary>
@@ -119,8 +114,7 @@ namespace TelvoRio.Services
         /// <returns>number of saved objects</returns>
         public int SaveCharacteresticData(CharacteresticData data)
         {
-            int result = database.InsertAsync(data).Result;
-            return result;
+            return database.InsertAsync(data).Result;
         }
         /// <summary>
         /// get list of CharacteresticData object with specific guid;
@@ -180,8 +174,7 @@ namespace TelvoRio.Services
         /// <param name="characteresticData">CharacteresticData object</param>
         public async Task<String> DeleteCharacteresticDataAsync(CharacteresticData characteresticData)
         {
-            var result = (await database.DeleteAsync(characteresticData)).ToString();
-            return result;
+            return (await database.DeleteAsync(characteresticData)).ToString();
         }
 
         public async Task DeleteAllCharacteresticDataAsync()

@@ -37,7 +37,7 @@ namespace TelvoRio.Services
                     }
                     // The update blocks until it is written. It also runs for devices whose upload
                     // failed.
-                    App.Database.UpdateBleDeviceAsync(bleDevicesList[i]);
+                    App.Database.UpdateBleDevice(bleDevicesList[i]);
                 }
 
                 List<CharacteresticData> characteresticDatalist = await App.Database.getCharacteresticDataNonSavedAsync();

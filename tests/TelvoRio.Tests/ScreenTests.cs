@@ -154,7 +154,7 @@ namespace TelvoRio.Tests
         public void SensorSettingsLandInTheLocalDatabase()
         {
             var sensor = new BleDevice { GUID = Guid.NewGuid(), Name = "Garage" };
-            App.Database.SaveBleDeviceAsync(sensor);
+            App.Database.SaveBleDevice(sensor);
             var page = Show(new Settings(sensor));
 
             page.FindByName<Switch>("tempy_switch").IsToggled = true;

@@ -133,7 +133,7 @@ namespace TelvoRio.Tests
         public async Task SynchronisationUploadsWhatIsUnsavedWhenOnline()
         {
             var sensor = new BleDevice { GUID = Guid.NewGuid(), Name = "Grenier" };
-            App.Database.SaveBleDeviceAsync(sensor);
+            App.Database.SaveBleDevice(sensor);
             App.Database.SaveCharacteresticData(new CharacteresticData { BleDeviceId = sensor.GUID, DateEnrg = DateTime.Now, Temperature = 17 });
 
             CrossConnectivity.Current.IsConnected = false;
