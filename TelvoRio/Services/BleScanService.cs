@@ -15,7 +15,6 @@ namespace TelvoRio.Services
 {
     public class BleScanService
     {
-        private IDevice device;
         private Timer _timer;
         private List<IDevice> _deviceList;
         public ObservableCollection<BleDevice> BleDevicesList { get; set; }
@@ -90,10 +89,10 @@ namespace TelvoRio.Services
                         characteresticData.BleDeviceId = a.Device.Id;
                         // A device already stored locally keeps its saved settings and name; only
                         // a new one gets a fresh BleDevice and a generated name.
-                        BleDevice temp = App.Database.getBleDeviceByGuid(a.Device.Id);
+                        BleDevice storedDevice = App.Database.getBleDeviceByGuid(a.Device.Id);
                         BleDevice newBleDevice;
 
-                        if (temp == null)
+                        if (storedDevice == null)
                         {
                             /* NOUVEAU CAPTEUR*/
                             newBleDevice = new BleDevice();
@@ -110,7 +109,7 @@ namespace TelvoRio.Services
                         }
                         else
                         {
-                            newBleDevice = temp;
+                            newBleDevice = storedDevice;
                             newBleDevice.LastTimeDataSaved=DateTime.Now;
                             // Resetting LastAlert to MinValue lets the first alert after a rescan
                             // notify at once, whatever the interval between alerts.
@@ -258,7 +257,7 @@ namespace TelvoRio.Services
             var timePassed = DateTime.Now - timeStart;
 
             /*WAIT IF PB TIME*/
-            if (TimeSpan.FromMinutes(IntervalForScan - timePassed.TotalMinutes) > TimeSpan.FromMinutes(0))
+            if (TimeSpan.FromMinutes(IntervalForScan - timePassed.TotalMinutes) > TimeSpan.Zero)
             {
                 await Task.Delay(TimeSpan.FromMinutes(IntervalForScan - timePassed.TotalMinutes));
             }
@@ -300,49 +299,39 @@ namespace TelvoRio.Services
 
         public double GetValueOfServiceTemperatureELAT(AdvertisementRecord record)
         {
-            byte data1;
-            byte data2;
-            data1 = (byte)record.Data[2];
-            data2 = (byte)record.Data[3];
             // BitConverter follows the machine's byte order, so on a little-endian device Data[2]
             // is the low byte; the value is in hundredths of a degree, e.g. 0x34,0x08 -> 2100 ->
             // 21.00.
-            int v = BitConverter.ToInt16(new byte[] { data1, data2 }, 0);
+            int v = BitConverter.ToInt16(new byte[] { record.Data[2], record.Data[3] }, 0);
             return v / 100d;
         }
 
         public double GetValueTemperatureRuuvi(AdvertisementRecord record)
         {
-            byte[] arrayData = new byte[2];
-            arrayData[0] = (byte)record.Data[4];
-            arrayData[1] = (byte)record.Data[5];
-            int temp = (int)arrayData[0];
+            int degrees = record.Data[4];
             // The high bit of the integer byte is a sign flag, not two's complement: 0x81 means -1
             // and 0x01 means +1.
-            if (temp >= 128)
+            if (degrees >= 128)
             {
-                temp -= 128;
-                temp *= -1;
+                degrees -= 128;
+                degrees *= -1;
             }
-            int temp2 = (int)arrayData[1];
+            int hundredths = record.Data[5];
             // The second byte is hundredths added away from zero, e.g. 0x81,0x32 -> -1.50,
             // 0x80,0x32 -> -0.50 and 0x01,0x32 -> 1.50.
-            return arrayData[0] >= 128 ? temp - temp2 / 100d : temp + temp2 / 100d;
+            return record.Data[4] >= 128 ? degrees - hundredths / 100d : degrees + hundredths / 100d;
         }
 
         public double GetValueHumidityRuuvi(AdvertisementRecord record)
         {
             // Humidity is stored in half-percent steps: 0x64 (100) -> 50.0.
-            return ((uint)record.Data[3] / 2d);
+            return record.Data[3] / 2d;
         }
 
         public double GetValuePressureRuuvi(AdvertisementRecord record)
         {
-            byte[] arrayData = new byte[2];
-            arrayData[0] = (byte)record.Data[6];
-            arrayData[1] = (byte)record.Data[7];
             // Big-endian value offset by 50000 Pa, returned in hPa: 0xC3,0x50 (50000) -> 1000.00.
-            return (((arrayData[0] * 256 + arrayData[1]) + 50000) / 100d);
+            return ((record.Data[6] * 256 + record.Data[7]) + 50000) / 100d;
         }
 
         public int GetValueAccelerationXRuuvi(AdvertisementRecord record)
@@ -377,23 +366,23 @@ namespace TelvoRio.Services
         public string NameBleDevice()
         {
             int num = 1;
-            bool test = true;
-            string temp = "";
+            bool searching = true;
+            string name = "";
             // Looks for the first free "CapteurN" starting at 1; one database query for each name
             // already taken.
-            while (test)
+            while (searching)
             {
-                temp = "Capteur" + num;
-                if (App.Database.getBleDeviceByName(temp) != null)
+                name = "Capteur" + num;
+                if (App.Database.getBleDeviceByName(name) != null)
                 {
                     num++;
                 }
                 else
                 {
-                    test = false;
+                    searching = false;
                 }
             }
-            return temp;
+            return name;
         }
     }
 }
