@@ -64,16 +64,16 @@ namespace TelvoRio
             // IntervalMinToSaveData is stored in minutes and shown in the largest fitting unit.
             // For example, 120 shows as 2 Heure and 0.5 shows as 30 Seconde. Exactly 60 stays 60
             // Minute.
-            double temporarytime = device.IntervalMinToSaveData;
-            if (temporarytime > 60)
+            double interval = device.IntervalMinToSaveData;
+            if (interval > 60)
               {
-                temporarytime /= 60;
+                interval /= 60;
                 unit = TimeUnitEnum.Heure;
               }
-            else if (temporarytime < 1)
+            else if (interval < 1)
               {
                 unit = TimeUnitEnum.Seconde;
-                temporarytime *= 60;
+                interval *= 60;
               }
             else
               {
@@ -81,7 +81,7 @@ namespace TelvoRio
               }
 
             comboBoxIntervalUnit.SelectedValue = unit;
-            comboBoxIntervalValue.SelectedValue = temporarytime.ToString();
+            comboBoxIntervalValue.SelectedValue = interval.ToString();
 
 
           }
@@ -92,52 +92,43 @@ namespace TelvoRio
         /// </summary>
         void air_switch_Toggled(object sender, ToggledEventArgs e)
           {
-            bool switchPressure;
-            if (air_switch.IsToggled == true)
+            if (air_switch.IsToggled)
               {
                 air.Text = "ON";
-                switchPressure = true;
               }
             else
               {
                 air.Text = "OFF";
-                switchPressure = false;
               }
-            device.NotifyPressure = switchPressure;
+            device.NotifyPressure = air_switch.IsToggled;
             App.Database.UpdateBleDevice(device);
           }
 
         void humy_switch_Toggled(object sender, ToggledEventArgs e)
           {
-            bool switchHumy;
-            if (humy_switch.IsToggled == true)
+            if (humy_switch.IsToggled)
               {
                 humy.Text = "ON";
-                switchHumy = true;
               }
             else
               {
                 humy.Text = "OFF";
-                switchHumy = false;
               }
-            device.NotifHumidity = switchHumy;
+            device.NotifHumidity = humy_switch.IsToggled;
             App.Database.UpdateBleDevice(device);
           }
 
         void tempy_switch_Toggled(object sender, ToggledEventArgs e)
           {
-            bool switchTemp;
-            if (tempy_switch.IsToggled == true)
+            if (tempy_switch.IsToggled)
               {
                 tempy.Text = "ON";
-                switchTemp = true;
               }
             else
               {
                 tempy.Text = "OFF";
-                switchTemp = false;
               }
-            device.NotifTemperature = switchTemp;
+            device.NotifTemperature = tempy_switch.IsToggled;
             App.Database.UpdateBleDevice(device);
           }
 
@@ -152,8 +143,7 @@ namespace TelvoRio
         /// </summary>
         void NameEntry_Completed(object sender, EventArgs e)
           {
-            String DeviceName = NameEntry.Text;
-            device.Name = DeviceName;
+            device.Name = NameEntry.Text;
             App.Database.UpdateBleDevice(device);
           }
 
@@ -212,24 +202,24 @@ namespace TelvoRio
           {
             // Each unit gets a fresh TimeModalView, which replaces the value list offered in
             // comboBoxIntervalValue.
-            Enum.TryParse(comboBoxIntervalUnit.SelectedValue.ToString(), out TimeUnitEnum val);
+            Enum.TryParse(comboBoxIntervalUnit.SelectedValue.ToString(), out TimeUnitEnum unit);
 
-            IntervalSavingDataSettings.BindingContext = new TimeModalView(val);
+            IntervalSavingDataSettings.BindingContext = new TimeModalView(unit);
           }
 
         void OnValidateInterval(object sender, Syncfusion.XForms.ComboBox.SelectionChangedEventArgs e)
           {
             // This converts the chosen value back to minutes for storage, so 30 Seconde stores 0.5
             // and 2 Heure stores 120.
-            Enum.TryParse(comboBoxIntervalUnit.SelectedValue.ToString(), out TimeUnitEnum val);
+            Enum.TryParse(comboBoxIntervalUnit.SelectedValue.ToString(), out TimeUnitEnum unit);
 
             // The selected value is parsed as a 16-bit integer, so only whole numbers in that
             // range are accepted.
-            double temporarytime = Convert.ToInt16(comboBoxIntervalValue.SelectedValue.ToString());
-            if (val == TimeUnitEnum.Seconde) temporarytime /= 60;
-            else if (val == TimeUnitEnum.Heure) temporarytime *= 60;
+            double interval = Convert.ToInt16(comboBoxIntervalValue.SelectedValue.ToString());
+            if (unit == TimeUnitEnum.Seconde) interval /= 60;
+            else if (unit == TimeUnitEnum.Heure) interval *= 60;
 
-            device.IntervalMinToSaveData = temporarytime;
+            device.IntervalMinToSaveData = interval;
             App.Database.UpdateBleDevice(device);
           }
 

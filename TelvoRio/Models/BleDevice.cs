@@ -303,9 +303,6 @@ namespace TelvoRio.Models
             this.IntervalMinToSaveData = 1.0;
             this.Saved = false;
             this.NotifTemperature = false;
-            // This assignment repeats the line above, so NotifHumidity and NotifyPressure keep
-            // their default of false.
-            this.NotifTemperature = false;
 
             // valeurs  de température théorique de base en °C
             Mintemp = -40;

@@ -16,7 +16,7 @@ namespace TelvoRio.Views
         /// </summary>
         const string _timeToScanKey = "TimeToScan";
         const string _intervalForScanKey = "IntervalForScan";
-        const string _alertRepetetionKey = "NbRepetitionAlert";
+        const string _alertRepetitionKey = "NbRepetitionAlert";
         const string _intervalBetweenAlertsKey = "TimeBetweenAlerts";
         const string _NbDaysLocalDataSavedKey = "NbDaysLocalDataSaved";
         #endregion
@@ -85,7 +85,7 @@ namespace TelvoRio.Views
 
                 if (value > 60)
                 {
-                    value /= 60; ;
+                    value /= 60;
                     timeUnit = TimeUnitEnum.Heure;
                 }
                 else if( value<1)
@@ -129,8 +129,7 @@ namespace TelvoRio.Views
         void OnValidateTime(object sender, Syncfusion.XForms.ComboBox.SelectionChangedEventArgs e)
         {
             Enum.TryParse(comboBoxTimeUnit.SelectedValue.ToString(),out TimeUnitEnum timeUnit);
-            Int16 value = Convert.ToInt16(comboBoxTimeValue.SelectedValue.ToString());
-            int temps = value;
+            int temps = Convert.ToInt16(comboBoxTimeValue.SelectedValue.ToString());
             DisplayAlert("", $"Temps pour le scan : {temps} " + timeUnit.ToString(), "OK");
 
             //save value parameter
@@ -210,7 +209,7 @@ namespace TelvoRio.Views
         {
             int value = Convert.ToInt16(comboBoxAlertRepetitionValue.SelectedValue.ToString());
 
-            Application.Current.Properties[_alertRepetetionKey] = value;
+            Application.Current.Properties[_alertRepetitionKey] = value;
             Application.Current.SavePropertiesAsync();
 
             App.NotificationsService.AlertRepetition = value;

@@ -11,15 +11,15 @@ namespace TelvoRio.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class GraphesPage : ContentPage
     {
-        private ObservableCollection<HistoriqueHeure> cl;
+        private ObservableCollection<HistoriqueHeure> lineDataHistory;
         public ObservableCollection<HistoriqueHeure> LineDataHistory
         {
-            get { return cl; }
+            get { return lineDataHistory; }
             set
             {
                 // Skips the change notification when the same collection is assigned again.
-                if (Equals(cl, value)) return;
-                cl = value; OnPropertyChanged("LineDataHistory");
+                if (Equals(lineDataHistory, value)) return;
+                lineDataHistory = value; OnPropertyChanged("LineDataHistory");
             }
         }
         private BleDevice device;
@@ -42,23 +42,23 @@ namespace TelvoRio.Views
 
             // Runs on every appearance, so returning to the page refetches the day and rebinds the
             // charts; as async void, an exception from the call is not caught here.
-            var ch = await App.WebService.GetHistoriqueAsync(date, device);
+            var historiqueHeures = await App.WebService.GetHistoriqueAsync(date, device);
             // Null and an empty list mean different things: null is treated as a failed
             // connection, an empty list as a day with no data.
-            if (ch == null)
+            if (historiqueHeures == null)
             {
                 await DisplayAlert("Alert", "Problème de connexion avec le serveur ", "OK");
             }
             else
             {
-                if (ch.Count == 0)
+                if (historiqueHeures.Count == 0)
                 {
                     await DisplayAlert("Alert", "Il n'ya aucune donnée pour cette date ", "OK");
                 }
                 else
                 {
                     // One model is shared by all three charts so they plot the same hourly points.
-                    var model = new ChartModelView(ch);
+                    var model = new ChartModelView(historiqueHeures);
                     LineChartTemperature.BindingContext = model;
                     LineChartHumidity.BindingContext = model;
                     LineChartPressure.BindingContext = model;

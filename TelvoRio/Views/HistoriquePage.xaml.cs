@@ -26,9 +26,9 @@ namespace TelvoRio.Views
 
 		void lv_historique_ItemSelected(System.Object sender, Xamarin.Forms.SelectedItemChangedEventArgs e)
 		{
-			var device = e.SelectedItem as CharacteresticData;
-            DisplayAlert("Infos", "Humidity : " + device.Humidity + "%   Pressure : " + device.Pressure + " Pa  AccelerationX  = " + device.AccelerationX + 
-                         "  AccelerationY= "+device.AccelerationY+"  AccelerationZ= "+device.AccelerationZ, "ok");
+			var data = e.SelectedItem as CharacteresticData;
+            DisplayAlert("Infos", "Humidity : " + data.Humidity + "%   Pressure : " + data.Pressure + " Pa  AccelerationX  = " + data.AccelerationX + 
+                         "  AccelerationY= "+data.AccelerationY+"  AccelerationZ= "+data.AccelerationZ, "ok");
 		}
             
 	}

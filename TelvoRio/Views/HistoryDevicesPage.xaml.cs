@@ -23,9 +23,7 @@ namespace TelvoRio.Views
 		{
 			InitializeComponent ();
 
-            DevicesModalView MODAL_VIEW = new DevicesModalView(App.BleService.BleDevicesList);
-
-            selectedDevice.BindingContext = MODAL_VIEW;
+            selectedDevice.BindingContext = new DevicesModalView(App.BleService.BleDevicesList);
             dateSelected = dayDatePicker.Date;
         }
 
